@@ -157,6 +157,34 @@ public class 玩家 : 单例模式<玩家>
         }
     }
 
+    public void 生成玩家()
+    {
+        this.军功 = 0;
+        foreach (KeyValuePair<string, 官职类> val in 单例模式<数据>.单例.官职列表)
+        {
+            if (val.Value.等级 == 1)
+            {
+                this.官职名称 = val.Key;
+                break;
+            }
+        }
+        官职();
+        this.战役 = new int[3];
+        this.所在场景 = 0;
+        this.当前剧情 = 0;
+        this.当前任务 = null;
+        this.所处队伍场景 = 0;
+        this.调遣队伍编号 = 0;
+        this.已解锁队伍 = new List<string>();
+        this.已解锁兵种 = new List<string>();
+        this.大地图 = null;
+        this.玩家队伍 = new 队伍类[10];
+        this.玩家队伍[0] = new 队伍类(单例模式<数据>.单例.队伍数据[0].ChildNodes[0]);
+        this.玩家队伍[0].玩家主队 = true;
+        官职变动(1);
+        生成任务列表();
+    }
+
     public void 读档(存档类 wj)
     {
         this.战役 = wj.战役;
