@@ -158,9 +158,8 @@ public class 拖拽战场队伍 : MonoBehaviour , IBeginDragHandler, IEndDragHan
         Transform t;
         if(eventData.pointerCurrentRaycast.gameObject != null)
         {
-            // Dropping onto another squad's label targets that squad's tile. This is not checked
-            // against the reachable list, and 玩家已经操作过 stays unchanged.
-            if (eventData.pointerCurrentRaycast.gameObject.name == "大地图队伍(Clone)")
+            // Dropping onto another squad's label targets that squad's tile, if it is reachable.
+            if (eventData.pointerCurrentRaycast.gameObject.name == "大地图队伍(Clone)" && 可移动范围.Contains(eventData.pointerCurrentRaycast.gameObject.transform.parent))
             {
                 t = eventData.pointerCurrentRaycast.gameObject.transform.parent;
 
@@ -168,6 +167,7 @@ public class 拖拽战场队伍 : MonoBehaviour , IBeginDragHandler, IEndDragHan
                 z.拖拽状态(false);
                 z.回合指令 = 1; 
                 transform.SetParent(t);
+                z.玩家已经操作过 = true;
                 数据.单例.战场地图脚本.初始选中队伍(t, d);
             }
             else if (可移动范围.Contains(eventData.pointerCurrentRaycast.gameObject.transform))

@@ -194,7 +194,7 @@ public class 双方战场:MonoBehaviour{
         战斗结果面板.gameObject.SetActive(true);
         if(v==0){
             //获胜信息
-            Dictionary<string,int> 战损=new Dictionary<string,int>();
+            Dictionary<string,int> 战损=单例模式<数据>.单例.玩家战损;
             战斗结果面板.GetChild(0).gameObject.SetActive(true);
 
             //存储战斗信息
