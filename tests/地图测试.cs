@@ -1,0 +1,104 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class 地图测试 : 游戏测试
+{
+    战场队伍 队伍(string 格子) => s.查找(地图 + 格子 + "/大地图队伍(Clone)").GetComponent<战场队伍>();
+
+    void 开战()
+    {
+        进入队伍准备();
+        点击("游戏首页/队伍准备/开战按钮");
+    }
+
+    [Fact]
+    public void 开战摆放双方队伍_选中队伍和格子()
+    {
+        开战();
+        Assert.Equal(3, 玩家.所在场景);
+        Assert.Same(主队, 玩家.大地图[0, 2]);
+        Assert.Same(敌队, 玩家.大地图[4, 2]);
+        Assert.Equal(1, 敌队.阵营);
+        Assert.Same(主队, 队伍("0,2").d);
+        Assert.Equal(5, s.查找(地图.TrimEnd('/')).GetComponent<GridLayoutGroup>().constraintCount);
+        Assert.Equal("队员：7/50", 文字("游戏首页/队伍准备/辎重/队员"));
+        Assert.False(显示("游戏首页/回主页面按钮"));
+
+        点击(地图 + "4,2/大地图队伍(Clone)");
+        Assert.Equal("队员：10/50", 文字("游戏首页/队伍准备/辎重/队员"));
+        Assert.True(显示(地图 + "4,2/选中地图格子(Clone)"));
+        点击(地图 + "2,2");
+        Assert.Equal("", 文字("游戏首页/队伍准备/辎重/队员"));
+    }
+
+    [Fact]
+    public void 拖拽只能到可移动范围()
+    {
+        开战();
+        拖("0,2", "2,2");
+        Assert.Equal(0, 队伍("0,2").回合指令);
+        拖("0,2", "4,2/大地图队伍(Clone)");
+        Assert.Equal(0, 队伍("0,2").回合指令);
+        Assert.False(队伍("0,2").玩家已经操作过);
+
+        拖("0,2", "1,2");
+        战场队伍 z = 队伍("1,2");
+        Assert.Equal(1, z.回合指令);
+        Assert.True(z.玩家已经操作过);
+        Assert.False(z.GetComponent<拖拽战场队伍>().enabled);
+        Assert.Equal(Color.white, s.查找(地图 + "1,2").GetComponent<Image>().color);
+    }
+
+    [Fact]
+    public void 拖到相邻敌人上下达命令_全军冲锋不改()
+    {
+        开战();
+        打一回合();
+        打一回合();
+        打一回合();
+        Assert.Same(敌队, 玩家.大地图[1, 2]);
+        拖("0,2", "1,2/大地图队伍(Clone)");
+        战场队伍 z = 数据.大地图战场队伍[0, 2];
+        Assert.Equal(1, z.回合指令);
+        Assert.True(z.玩家已经操作过);
+        点击("游戏首页/队伍准备/大地图面板/全军冲锋按钮");
+        Assert.Equal("1,2", z.transform.parent.name);
+        Assert.Equal("1,2", z.移动后父元素.name);
+    }
+
+    [Fact]
+    public void 全军冲锋和全军待命()
+    {
+        开战();
+        点击("游戏首页/队伍准备/大地图面板/全军冲锋按钮");
+        战场队伍 z = 队伍("1,2");
+        Assert.Equal(1, z.回合指令);
+        Assert.False(z.GetComponent<拖拽战场队伍>().enabled);
+        点击("游戏首页/队伍准备/大地图面板/全军待命按钮");
+        Assert.Same(z, 队伍("0,2"));
+        Assert.Equal(0, z.回合指令);
+        Assert.True(z.GetComponent<拖拽战场队伍>().enabled);
+    }
+
+    [Fact]
+    public void 回合_吃粮_移动扣士气_待命加士气_敌人逼近()
+    {
+        开战();
+        拖("0,2", "1,2");
+        打一回合();
+        Assert.Same(主队, 玩家.大地图[1, 2]);
+        Assert.Null(玩家.大地图[0, 2]);
+        Assert.Same(敌队, 玩家.大地图[3, 2]);
+        Assert.Equal(193, 主队.食物);
+        Assert.Equal(90, 主队.士气);
+        Assert.Equal(90, 敌队.士气);
+        Assert.True(队伍("1,2").GetComponent<拖拽战场队伍>().enabled);
+
+        打一回合();
+        Assert.Same(主队, 玩家.大地图[1, 2]);
+        Assert.Same(敌队, 玩家.大地图[2, 2]);
+        Assert.Equal(186, 主队.食物);
+        Assert.Equal(100, 主队.士气);
+    }
+}
