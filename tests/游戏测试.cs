@@ -64,6 +64,12 @@ public abstract class 游戏测试 : IDisposable
         点击("游戏首页/文字剧情/继续按钮");
     }
 
+    protected void 开战()
+    {
+        进入队伍准备();
+        点击("游戏首页/队伍准备/开战按钮");
+    }
+
     protected void 打一回合()
     {
         点击("游戏首页/队伍准备/大地图面板/开始回合按钮");
