@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -13,6 +14,8 @@ public class 场景
     public const float 帧长 = 0.02f;
     public GameObject 画布;
     public GameObject 预制体;
+    // 盖在上面的全屏面板和它盖住的物体：面板显示时，盖住的看不见也点不到
+    Dictionary<GameObject, GameObject[]> 遮挡 = new Dictionary<GameObject, GameObject[]>();
 
     public static 场景 搭建()
     {
@@ -58,8 +61,6 @@ public class 场景
         文字剧情 文字剧情脚本 = 文字剧情物体.AddComponent<文字剧情>();
         GameObject 队伍准备物体 = 物体("队伍准备", 游戏首页物体.transform, false);
         队伍准备 队伍准备脚本 = 队伍准备物体.AddComponent<队伍准备>();
-        GameObject 大地图面板 = 物体("大地图面板", 队伍准备物体.transform, false);
-        战场地图 战场地图脚本 = 大地图面板.AddComponent<战场地图>();
 
         设置(首页脚本, "开始游戏按钮", 按钮("开始游戏按钮", 首页物体.transform, "", 首页脚本.开始游戏));
         按钮("兵种按钮", 首页物体.transform, "兵种", () => 首页脚本.显示数据库数据(0));
@@ -70,7 +71,6 @@ public class 场景
         设置(首页脚本, "领取任务脚本", 领取任务脚本);
         设置(首页脚本, "文字剧情脚本", 文字剧情脚本);
         设置(首页脚本, "队伍准备脚本", 队伍准备脚本);
-        设置(首页脚本, "战场地图脚本", 战场地图脚本);
         设置(首页脚本, "双方战场脚本", 双方战场脚本);
 
         // 游戏首页
@@ -90,7 +90,6 @@ public class 场景
 
         // 队伍准备
         Transform t = 队伍准备物体.transform;
-        设置(队伍准备脚本, "玩家辎重文本", 辎重文本(物体("辎重", t).transform));
         设置(队伍准备脚本, "军功和队伍文本", 文本("军功和队伍文本", t));
         设置(队伍准备脚本, "切换队伍场景按钮", 按钮("切换队伍场景按钮", t, "", null));
         设置(队伍准备脚本, "营地和队伍页面", new GameObject[] { 物体("营地", t), 物体("队伍", t) });
@@ -100,7 +99,11 @@ public class 场景
         设置(队伍准备脚本, "遣返军功文本", 文本("遣返军功文本", 遣返按钮.transform));
         设置(队伍准备脚本, "上交物资按钮", 按钮("上交物资按钮", t, "上交物资", 队伍准备脚本.点击上交物资).gameObject);
         按钮("开战按钮", t, "开战", 队伍准备脚本.开战);
+        GameObject 大地图面板 = 物体("大地图面板", t, false);
+        战场地图 战场地图脚本 = 大地图面板.AddComponent<战场地图>();
+        设置(首页脚本, "战场地图脚本", 战场地图脚本);
         设置(队伍准备脚本, "大地图面板", 大地图面板);
+        设置(队伍准备脚本, "玩家辎重文本", 辎重文本(物体("辎重", t).transform));
         GameObject 任务结算面板 = 物体("任务结算面板", t, false);
         设置(队伍准备脚本, "任务结算面板", 任务结算面板);
         设置(队伍准备脚本, "营地队伍预制体", 营地队伍);
@@ -146,6 +149,12 @@ public class 场景
         按钮("继续前进按钮", 胜利, "继续前进", 双方战场脚本.胜利选择继续前进);
         按钮("确定按钮", 物体("副队战败", 战斗结果面板, false).transform, "副队战败", 双方战场脚本.副队战败确定);
         按钮("确定按钮", 物体("主队战败", 战斗结果面板, false).transform, "主队战败", 双方战场脚本.主队战败确定);
+
+        // 辎重文本不被大地图盖住：地图把选中队伍的辎重写在那里
+        s.遮挡[游戏首页物体] = new GameObject[] { 首页物体 };
+        s.遮挡[双方战场物体] = new GameObject[] { 首页物体, 游戏首页物体 };
+        s.遮挡[大地图面板] = Array.ConvertAll(new string[] { "营地", "队伍", "招募容器", "切换队伍场景按钮", "遣返按钮", "上交物资按钮", "开战按钮", "军功和队伍文本" }, 名称 => t.Find(名称).gameObject);
+        s.遮挡[任务结算面板] = new GameObject[] { 大地图面板 };
         return s;
     }
 
@@ -204,7 +213,7 @@ public class 场景
         GameObject g = 查找(路径);
         Button 按 = g == null ? null : g.GetComponent<Button>();
         if (按 == null) return "没有这个按钮：" + 路径;
-        if (!g.activeInHierarchy || !按.enabled || !按.interactable) return "按钮现在不能点：" + 路径;
+        if (!g.activeInHierarchy || 被遮住(g.transform) || !按.enabled || !按.interactable) return "按钮现在不能点：" + 路径;
         按.onClick.Invoke();
         EngineLoop.RunFrame(帧长);
         return null;
@@ -215,7 +224,7 @@ public class 场景
         GameObject g = 查找(路径);
         GameObject 目标 = 查找(目标路径);
         if (g == null || 目标 == null) return "找不到：" + (g == null ? 路径 : 目标路径);
-        if (!g.activeInHierarchy) return "现在不能拖：" + 路径;
+        if (!g.activeInHierarchy || 被遮住(g.transform)) return "现在不能拖：" + 路径;
         PointerEventData 事件 = new PointerEventData();
         事件.position = 目标.transform.position;
         事件.pointerCurrentRaycast.gameObject = 目标;
@@ -224,6 +233,14 @@ public class 场景
         foreach (IEndDragHandler h in g.GetComponents<IEndDragHandler>()) if (((Behaviour)h).enabled) h.OnEndDrag(事件);
         EngineLoop.RunFrame(帧长);
         return null;
+    }
+
+    bool 被遮住(Transform t)
+    {
+        for (; t != null; t = t.parent)
+            foreach (KeyValuePair<GameObject, GameObject[]> 项 in 遮挡)
+                if (项.Key.activeInHierarchy && Array.IndexOf(项.Value, t.gameObject) >= 0) return true;
+        return false;
     }
 
     // 每个显示出来的文字一行，每个能点的按钮一行
@@ -239,7 +256,7 @@ public class 场景
         for (int i = 0; i < 父.childCount; i++)
         {
             Transform t = 父.GetChild(i);
-            if (!t.gameObject.activeSelf) continue;
+            if (!t.gameObject.activeSelf || 被遮住(t)) continue;
             int 同名 = 0;
             for (int j = 0; j < 父.childCount; j++) if (父.GetChild(j).name == t.name) 同名++;
             string p = 路径 + (同名 > 1 ? i.ToString() : t.name);

@@ -12,6 +12,7 @@ public class 交锋测试 : 游戏测试
     {
         开战();
         冲锋到交锋();
+        Assert.All(s.画面().Split('\n', System.StringSplitOptions.RemoveEmptyEntries), 行 => Assert.StartsWith("双方战场/", 行));
         Assert.Equal("队员：7/50", 文字("双方战场/玩家辎重/队员"));
         Assert.Equal("队员：10/50", 文字("双方战场/敌人辎重/队员"));
         Assert.Equal(17, s.查找("双方战场/小兵容器").transform.childCount);

@@ -9,6 +9,7 @@ public class 任务测试 : 游戏测试
     public void 任务面板显示官职军功战役_十个任务位_领取任务()
     {
         点击("首页/开始游戏按钮");
+        Assert.DoesNotContain(s.画面().Split('\n'), 行 => 行.StartsWith("首页"));
         Assert.Equal("当前官职：汉屯长", 文字("游戏首页/领取任务/官职文本"));
         Assert.Equal("指挥战役：0 \t胜：0\t负：0", 文字("游戏首页/领取任务/战役文本"));
         Assert.Equal(10, s.查找("游戏首页/领取任务/任务容器").transform.childCount);

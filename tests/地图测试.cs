@@ -18,6 +18,10 @@ public class 地图测试 : 游戏测试
         Assert.Equal(5, s.查找(地图.TrimEnd('/')).GetComponent<GridLayoutGroup>().constraintCount);
         Assert.Equal("队员：7/50", 文字("游戏首页/队伍准备/辎重/队员"));
         Assert.False(显示("游戏首页/回主页面按钮"));
+        // 大地图盖住营地，辎重文本露在上面
+        Assert.Equal("按钮现在不能点：游戏首页/队伍准备/开战按钮", s.点击("游戏首页/队伍准备/开战按钮"));
+        Assert.DoesNotContain("队伍准备/营地", s.画面());
+        Assert.Contains("游戏首页/队伍准备/辎重/队员：队员：7/50", s.画面());
 
         点击(地图 + "4,2/大地图队伍(Clone)");
         Assert.Equal("队员：10/50", 文字("游戏首页/队伍准备/辎重/队员"));
