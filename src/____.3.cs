@@ -279,6 +279,8 @@ public class 战场地图 : MonoBehaviour
     public void 任务结算( int v )
     {
         //给玩家结算然后结束这件事情
+        单例模式<玩家>.单例.战役[0]++;
+        单例模式<玩家>.单例.战役[v == 1 ? 1 : 2]++;
         任务结算页面.SetActive(true);
         任务结算页面.transform.Find("结算面板/确定按钮").gameObject.SetActive(true);
         任务结算页面.transform.Find("结算面板/结算操作").gameObject.SetActive(false);
