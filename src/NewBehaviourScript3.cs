@@ -170,8 +170,9 @@ public class 战场队伍: MonoBehaviour
 
     Vector2 选择敌人(List<战场队伍> l)
     {
-        // l must not be empty. On a tie the earliest squad in l is kept.
-        战场队伍 退出循环为 = l[0];
+        // l must hold a squad not defeated. Defeated squads are skipped, and on a tie the earliest
+        // squad in l is kept.
+        战场队伍 退出循环为 = l.Find(x => x.战败 == false);
 
         int count = l.Count;
         if (count > 1)
@@ -180,7 +181,7 @@ public class 战场队伍: MonoBehaviour
 
             for (int i = 1; i < count; i++)
             {
-                if (Vector2.Distance(自己位置, new Vector2(l[i].d.x, l[i].d.y)) < Vector2.Distance(自己位置, new Vector2(退出循环为.d.x, 退出循环为.d.y)))
+                if (l[i].战败 == false && Vector2.Distance(自己位置, new Vector2(l[i].d.x, l[i].d.y)) < Vector2.Distance(自己位置, new Vector2(退出循环为.d.x, 退出循环为.d.y)))
                 {
                     退出循环为 = l[i];
                 }

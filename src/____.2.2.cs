@@ -257,6 +257,7 @@ public class 队伍准备 : MonoBehaviour
                         单例模式<玩家>.单例.玩家队伍[0].小兵列表[下标] = null;
                         营地队伍.GetComponent<Text>().text = "";
                         更新军功和队伍文本();
+                        初始化玩家辎重文本(单例模式<玩家>.单例.玩家队伍[0]);
                     }
                 }
             });
@@ -333,6 +334,7 @@ public class 队伍准备 : MonoBehaviour
                             单例模式<玩家>.单例.玩家队伍[0].小兵列表[空位] = s;
                             营地和队伍页面[1].transform.GetChild(空位).GetComponent<Text>().text = s.小兵名称;
                             更新军功和队伍文本();
+                            初始化玩家辎重文本(单例模式<玩家>.单例.玩家队伍[0]);
                         }
                         else
                         {

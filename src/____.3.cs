@@ -563,7 +563,7 @@ public class 战场地图 : MonoBehaviour
             if (item.玩家已经操作过 == false && item.战败 == false)
             {
                 item.选择距离自己和敌人最近的位置(敌人队伍列表);
-                item.玩家已经操作过 = false;
+                item.玩家已经操作过 = true;
             }
         }
     }

@@ -91,5 +91,8 @@ public class 交锋测试 : 游戏测试
         Assert.DoesNotContain(副队, 玩家.大地图.Cast<队伍类>());
         Assert.Contains(敌队, 玩家.大地图.Cast<队伍类>());
         Assert.False(显示("游戏首页/队伍准备/任务结算面板"));
+        // 敌人朝 0,2 上活着的主队逼近，不再去找战败的副队
+        打一回合();
+        Assert.Equal(1, 敌队.x);
     }
 }

@@ -51,8 +51,10 @@ public class 营地测试 : 游戏测试
         Assert.Equal(180, 玩家.军功);
         Assert.Equal("汉步卒", 主队.小兵列表[7].小兵名称);
         Assert.Equal("汉步卒", 文字(页 + "队伍/7"));
+        Assert.Equal("队员：8/50", 文字(页 + "辎重/队员"));
         点击(页 + "队伍/7");
         Assert.Null(主队.小兵列表[7]);
+        Assert.Equal("队员：7/50", 文字(页 + "辎重/队员"));
         Assert.Equal(200, 玩家.军功);
         点击(页 + "队伍/2");
         Assert.Equal("汉屯长", 主队.小兵列表[2].小兵名称);
