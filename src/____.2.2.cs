@@ -446,10 +446,10 @@ public class 领取任务 : MonoBehaviour
                 任务嵌套.Find("领取任务/开始游戏").GetComponent<Button>().onClick.AddListener(delegate ()
                 {
                     单例模式<玩家>.单例.当前任务 = 任务;
-                    单例模式<数据>.单例.领取任务脚本.gameObject.SetActive(false);
-                    单例模式<数据>.单例.文字剧情脚本.初始化页面();
                     int 地图大小 = 任务.地图大小;
                     单例模式<玩家>.单例.大地图 = new 队伍类[地图大小, 地图大小];
+                    单例模式<数据>.单例.领取任务脚本.gameObject.SetActive(false);
+                    单例模式<数据>.单例.文字剧情脚本.初始化页面();
                 });
             }
         }

@@ -331,9 +331,9 @@ public class 战场地图 : MonoBehaviour
             des = "任务奖励：" + 单例模式<玩家>.单例.当前任务.任务奖励 + "军功";
             des += "\n你的军功达到" + 单例模式<玩家>.单例.军功;
 
-            // Promotion is checked against the first next-stage rank only. All next-stage ranks
-            // are then offered as choices.
-            if (单例模式<玩家>.单例.军功 >= 单例模式<数据>.单例.官职列表[单例模式<玩家>.单例.下一阶段官职[0]].军功要求)
+            // Promotion is checked against the first next-stage rank only, when there is one. All
+            // next-stage ranks are then offered as choices.
+            if (单例模式<玩家>.单例.下一阶段官职.Count > 0 && 单例模式<玩家>.单例.军功 >= 单例模式<数据>.单例.官职列表[单例模式<玩家>.单例.下一阶段官职[0]].军功要求)
             {
                 //获取等待提拔列表
                 des += "\n你获得了提拔\n你的领兵数增加" + 单例模式<玩家>.单例.当前官职.指挥队伍 + "→" + 单例模式<数据>.单例.官职列表[单例模式<玩家>.单例.下一阶段官职[0]].指挥队伍;
@@ -635,7 +635,6 @@ public class 战场地图 : MonoBehaviour
     //摆放玩家队伍
     private void 摆放玩家队伍(int 地图大小)
     {
-        队伍类 队伍;
         // editPlace is the middle index. For example, a map of 7 gives ceil(3.5)-1 = 3.
         int editPlace = Mathf.CeilToInt(地图大小 / 2.0f) - 1;
         //中军开始的坐标
@@ -643,6 +642,7 @@ public class 战场地图 : MonoBehaviour
 
         //组合列表生成
         int count = 单例模式<玩家>.单例.指挥队伍数;
+        队伍类[] 在编队伍 = System.Array.FindAll(单例模式<玩家>.单例.玩家队伍, d => d != null);
 
         System.Collections.Generic.List<Vector2> weizhi = new System.Collections.Generic.List<Vector2>();
 
@@ -689,7 +689,7 @@ public class 战场地图 : MonoBehaviour
             {
                 color = "#ffffff";
             }
-            队伍 = 单例模式<玩家>.单例.玩家队伍[i];
+            队伍类 队伍 = 在编队伍[i];
             
             Transform queding = 单例模式<数据>.单例.大地图容器[(int)weizhi[i].x, (int)weizhi[i].y];
             单例模式<玩家>.单例.大地图[(int)weizhi[i].x, (int)weizhi[i].y] = 队伍;
@@ -725,7 +725,6 @@ public class 战场地图 : MonoBehaviour
     //摆放敌人队伍
     private void 摆放敌人队伍(int 地图大小)
     {
-        队伍类 队伍;
         int editPlace = Mathf.CeilToInt(地图大小 / 2.0f) - 1;
         //中军开始的坐标
         Vector2 center = new Vector2(地图大小 - 1, Mathf.CeilToInt(地图大小 / 2.0f) - 1);
@@ -761,7 +760,7 @@ public class 战场地图 : MonoBehaviour
         string color = "#69fdff";
         for (int i = 0; i < count; i++)
         {
-            队伍 = 单例模式<玩家>.单例.当前任务.敌人队伍[i];
+            队伍类 队伍 = 单例模式<玩家>.单例.当前任务.敌人队伍[i];
             //敌人队伍
             Transform queding = 单例模式<数据>.单例.大地图容器[(int)weizhi[i].x, (int)weizhi[i].y];
             //数据数据绑定
