@@ -139,6 +139,12 @@ public class 战场队伍: MonoBehaviour
         移动前父元素 = transform.parent;
         // 获取当前可移动范围
         List<Vector2> 当前可移动的全部位置 = 生成移动范围(移动范围);
+        // With no tile to move to, the squad stays put this turn.
+        if (当前可移动的全部位置.Count == 0)
+        {
+            回合指令 = 0;
+            return;
+        }
         // 选择当前距离自己最近的敌人 以及下一次移动位置
         Vector2 距离我最近的敌人 = 选择敌人(l);
         Vector2 移动位置 = 选择格子(距离我最近的敌人, 当前可移动的全部位置);
