@@ -295,23 +295,23 @@ public class 战场地图 : MonoBehaviour
             //不让军功等级再降级
             if (单例模式<玩家>.单例.军功 < 单例模式<玩家>.单例.当前官职.军功要求)
             {
-                // Finds the demotion target. The first dictionary entry seeds the list
-                // unconditionally. After that, only ranks whose 军功要求 is below the current merit
-                // are kept: the highest 等级 replaces slot 0, and an equal 等级 is appended. For
-                // example, with merit 50, ranks needing 20 and 40 at levels 1 and 2 leave the
-                // level-2 rank in slot 0.
+                // Finds the demotion target. Only ranks whose 军功要求 the current merit meets are
+                // kept: a higher 等级 replaces the list, and an equal 等级 is appended. For example,
+                // with merit 50, ranks needing 20 and 40 at levels 1 and 2 leave the level-2 rank
+                // alone.
                 System.Collections.Generic.List<官职类> zu = new System.Collections.Generic.List<官职类>();
                 foreach (System.Collections.Generic.KeyValuePair<string, 官职类> item in 单例模式<数据>.单例.官职列表)
                 {
-                    if (zu.Count == 0)
+                    if (zu.Count == 0 && item.Value.军功要求 <= 单例模式<玩家>.单例.军功)
                     {
                         zu.Add(item.Value);
                     }
-                    else if (item.Value.军功要求 < 单例模式<玩家>.单例.军功)
+                    else if (item.Value.军功要求 <= 单例模式<玩家>.单例.军功)
                     {
                         if (item.Value.等级 > zu[0].等级)
                         {
-                            zu[0] = item.Value;
+                            zu.Clear();
+                            zu.Add(item.Value);
                         }
                         else if (item.Value.等级 == zu[0].等级)
                         {
@@ -355,15 +355,16 @@ public class 战场地图 : MonoBehaviour
                 System.Collections.Generic.List<官职类> zu = new System.Collections.Generic.List<官职类>();
                 foreach (System.Collections.Generic.KeyValuePair<string, 官职类> item in 单例模式<数据>.单例.官职列表)
                 {
-                    if (zu.Count == 0)
+                    if (zu.Count == 0 && item.Value.军功要求 <= 单例模式<玩家>.单例.军功)
                     {
                         zu.Add(item.Value);
                     }
-                    else if (item.Value.军功要求 < 单例模式<玩家>.单例.军功)
+                    else if (item.Value.军功要求 <= 单例模式<玩家>.单例.军功)
                     {
                         if (item.Value.等级 > zu[0].等级)
                         {
-                            zu[0] = item.Value;
+                            zu.Clear();
+                            zu.Add(item.Value);
                         }
                         else if(item.Value.等级 == zu[0].等级)
                         {
@@ -392,15 +393,16 @@ public class 战场地图 : MonoBehaviour
                 System.Collections.Generic.List<官职类> zu = new System.Collections.Generic.List<官职类>();
                 foreach (System.Collections.Generic.KeyValuePair<string, 官职类> item in 单例模式<数据>.单例.官职列表)
                 {
-                    if (zu.Count == 0)
+                    if (zu.Count == 0 && item.Value.军功要求 <= 单例模式<玩家>.单例.军功)
                     {
                         zu.Add(item.Value);
                     }
-                    else if (item.Value.军功要求 < 单例模式<玩家>.单例.军功)
+                    else if (item.Value.军功要求 <= 单例模式<玩家>.单例.军功)
                     {
                         if (item.Value.等级 > zu[0].等级)
                         {
-                            zu[0] = item.Value;
+                            zu.Clear();
+                            zu.Add(item.Value);
                         }
                         else if (item.Value.等级 == zu[0].等级)
                         {

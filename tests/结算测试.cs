@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using Xunit;
@@ -87,6 +88,20 @@ public class 结算测试 : 游戏测试
         Assert.Equal("汉屯长", 主队.队长官职);
         Assert.True(显示("游戏首页/领取任务"));
         Assert.False(显示("游戏首页/队伍准备/任务结算面板"));
+    }
+
+    [Fact]
+    public void 降职只选军功够的官职_不论官职表的次序()
+    {
+        开战();
+        数据.官职列表 = 数据.官职列表.OrderByDescending(x => x.Key == "汉军候").ToDictionary(x => x.Key, x => x.Value);
+        玩家.官职名称 = "汉司马";
+        玩家.官职();
+        玩家.军功 = 500;
+        点击("游戏首页/队伍准备/大地图面板/全军撤退按钮");
+        Assert.EndsWith("你的领兵数减少4 → 2", 文字(结算 + "结算内容"));
+        点击(结算 + "撤退按钮/撤退");
+        Assert.Equal("汉屯长", 玩家.当前官职.官职名称);
     }
 
     [Fact]
