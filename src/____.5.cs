@@ -208,14 +208,18 @@ public class 队伍类{
       teamCount = int.Parse(xml.ChildNodes[i].InnerText.Split(',')[1]);
       string soldier = xml.ChildNodes[i].InnerText.Split(',')[0];
       for (int k = 0; k < teamCount; k++) {
+        // Slot 2 may already hold a captain placed early; the next soldier goes past it.
+        if (小兵列表[j] != null) j++;
         小兵列表[j] = new 小兵类(单例模式<数据>.单例.小兵词典[soldier]);
         j++;
-        // A child marked 队长 makes its soldier the captain and moves that soldier into slot 2.
+        // A child marked 队长 makes its soldier the captain and moves that soldier into slot 2. A
+        // slot left empty by the move is filled by the next soldier.
         if (xml.ChildNodes[i].Attributes["队长"] != null) {
           队长 = 小兵列表[j-1];
           队长.队长 = true;
           小兵列表[j-1] = 小兵列表[2];
           小兵列表[2] = 队长;
+          if (小兵列表[j-1] == null) j--;
         }
       }
     }

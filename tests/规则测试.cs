@@ -29,6 +29,13 @@ public class 规则测试 : 游戏测试
         Assert.Equal(100, d.士气);
         d.士气 = -5;
         Assert.Equal(0, d.士气);
+
+        // 队长写在最前面也留在 2 号位，后面的兵不把他挤掉
+        System.Xml.XmlDocument x = new System.Xml.XmlDocument();
+        x.LoadXml("<队伍 名称=\"汉屯兵\" 势力=\"汉朝\" 食物=\"0\" 箭矢=\"0\" 马匹=\"0\"><兵 队长=\"是\">汉屯长,1</兵><兵>汉步卒,4</兵></队伍>");
+        d = new 队伍类(x.DocumentElement);
+        Assert.Equal(5, d.队伍人数);
+        Assert.Same(d.队长, d.小兵列表[2]);
     }
 
     [Fact]
