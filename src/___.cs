@@ -19,10 +19,10 @@ public class 存档
         bf.Binder=new 存档类型限制();
         // File.Open with FileMode.Open throws if no save exists, so callers must only load after a
         // save was written.
-        FileStream fileStream=File.Open(path,FileMode.Open);
-        存档类 data=(存档类)bf.Deserialize(fileStream);
-        单例模式<玩家>.单例.读档(data);
-        fileStream.Close();
+        using(FileStream fileStream=File.Open(path,FileMode.Open)){
+            存档类 data=(存档类)bf.Deserialize(fileStream);
+            单例模式<玩家>.单例.读档(data);
+        }
     }
     public static void 存储存档()
     {

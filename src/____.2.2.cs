@@ -208,6 +208,7 @@ public class 队伍准备 : MonoBehaviour
                     {
                         选中营地光圈 = Instantiate(选中营地队伍预制体, 营地队伍.transform);
                     }
+                    选中营地光圈.transform.SetParent(营地队伍.transform);
                     选中营地光圈.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
                     选中营地光圈.transform.SetAsFirstSibling();
                 }

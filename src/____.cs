@@ -224,7 +224,8 @@ public class 双方战场:MonoBehaviour{
             
 
             //缴获物资
-            玩家队伍.马匹+=Mathf.Clamp(敌人队伍.马匹,0,玩家队伍.马匹上限-玩家队伍.马匹);
+            int 马匹=Mathf.Clamp(敌人队伍.马匹,0,玩家队伍.马匹上限-玩家队伍.马匹);
+            玩家队伍.马匹+=马匹;
             int 食物=Mathf.Clamp(敌人队伍.食物,0,玩家队伍.负重上限-玩家队伍.负重);
             // If the team is already over its weight limit, the upper bound is negative and Clamp
             // returns it. With a limit of 100 and a weight of 110, Clamp gives -10, which is
@@ -234,7 +235,7 @@ public class 双方战场:MonoBehaviour{
             int 箭矢=Mathf.Clamp(敌人队伍.箭矢,0,玩家队伍.负重上限-玩家队伍.负重);
             if(箭矢<0)箭矢=0;
             玩家队伍.箭矢+=箭矢;
-            战斗结果面板.GetChild(0).GetChild(0).GetChild(3).GetComponent<Text>().text=string.Format("获得食物：{0}\n获得箭矢：{1}\n获得马匹：{2}",食物,箭矢,敌人队伍.马匹);
+            战斗结果面板.GetChild(0).GetChild(0).GetChild(3).GetComponent<Text>().text=string.Format("获得食物：{0}\n获得箭矢：{1}\n获得马匹：{2}",食物,箭矢,马匹);
             
             
         }else{
