@@ -20,12 +20,12 @@ public class 小兵战斗:MonoBehaviour{
     public int 战力差;
     private List<string> 拿弩的人=new List<string>(){"汉材官臂张","材官蹶张","汉材官蹶张士","汉荆楚勇士","汉缇骑射声校尉","汉缇骑"};
     
-    public void 初始化小兵(Vector2 pos,int v,小兵类 x,Vector2 pos1,Vector2 pos2,int 战力增加){
-        小兵位置=pos;
+    public void 初始化小兵(Vector2 位置,int v,小兵类 小兵,Vector2 起点,Vector2 前方,int 战力增加){
+        小兵位置=位置;
         阵营=v;
-        xb=x;
-        当前坐标=pos1;
-        前进坐标=pos2;
+        xb=小兵;
+        当前坐标=起点;
+        前进坐标=前方;
         战力差=战力增加;
         rt=transform.GetComponent<RectTransform>();
         

@@ -68,7 +68,7 @@ public class 战场地图 : MonoBehaviour
                         移动状态 = 0;
                         执行对象下标 ++;
                         return;
-                    };
+                    }
                     //当前对象是敌人的时候 选择自己最近的位置移动
                     if( 当前对象战场脚本.d.阵营 == 1 && 移动状态 == 0)
                     {
@@ -637,10 +637,10 @@ public class 战场地图 : MonoBehaviour
     //摆放玩家队伍
     private void 摆放玩家队伍(int 地图大小)
     {
-        // editPlace is the middle index. For example, a map of 7 gives ceil(3.5)-1 = 3.
-        int editPlace = Mathf.CeilToInt(地图大小 / 2.0f) - 1;
+        // The middle index: a map of 7 gives ceil(3.5)-1 = 3.
+        int 中间位置 = Mathf.CeilToInt(地图大小 / 2.0f) - 1;
         //中军开始的坐标
-        Vector2 center = new Vector2(0, Mathf.CeilToInt(地图大小 / 2.0f) - 1);
+        Vector2 center = new Vector2(0, 中间位置);
 
         //组合列表生成
         int count = 单例模式<玩家>.单例.指挥队伍数;
@@ -655,10 +655,10 @@ public class 战场地图 : MonoBehaviour
             // That gives up to five cells per line: 3, 2, 4, 1, 5 for a map of 7. At addV 0 both
             // offsets are the same cell, so the Contains check adds it only once. When addV would
             // pass 2, that iteration adds no cell and moves to the next line.
-            if (editPlace + addV > editPlace + 2)
+            if (中间位置 + addV > 中间位置 + 2)
             {
                 addV = 0;
-                center = new Vector2(center.x + 1, editPlace);
+                center = new Vector2(center.x + 1, 中间位置);
             }
             else
             {
@@ -727,9 +727,9 @@ public class 战场地图 : MonoBehaviour
     //摆放敌人队伍
     private void 摆放敌人队伍(int 地图大小)
     {
-        int editPlace = Mathf.CeilToInt(地图大小 / 2.0f) - 1;
+        int 中间位置 = Mathf.CeilToInt(地图大小 / 2.0f) - 1;
         //中军开始的坐标
-        Vector2 center = new Vector2(地图大小 - 1, Mathf.CeilToInt(地图大小 / 2.0f) - 1);
+        Vector2 center = new Vector2(地图大小 - 1, 中间位置);
 
         //组合列表生成
         int count = 单例模式<玩家>.单例.当前任务.敌人队伍.Count;
@@ -738,10 +738,10 @@ public class 战场地图 : MonoBehaviour
         int addV = 0;
         for (int i = 0; i < count; i++)
         {
-            if (editPlace + addV > editPlace + 2)
+            if (中间位置 + addV > 中间位置 + 2)
             {
                 addV = 0;
-                center = new Vector2(center.x - 1, editPlace);
+                center = new Vector2(center.x - 1, 中间位置);
 
             }
             else
@@ -800,7 +800,7 @@ public class 战场地图 : MonoBehaviour
         {
             选中地图格子 = Instantiate(选中地图格子预制体, t);
         }
-        选中地图格子.transform.SetParent(t); ;
+        选中地图格子.transform.SetParent(t);
         选中地图格子.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
         // Moved to the first sibling, the highlight draws beneath the squad in that cell.
         选中地图格子.transform.SetAsFirstSibling();

@@ -109,7 +109,7 @@ public class 战场队伍: MonoBehaviour
     {
         // The parent tile's name must be "x,y", or int.Parse throws.
         int x = int.Parse(transform.parent.name.Split(',')[0]);
-        int y = int.Parse(transform.parent.name.Split(',')[1]); ;
+        int y = int.Parse(transform.parent.name.Split(',')[1]);
 
         // Only the new cell is written in both grids here. The old cell is left as it was.
         单例模式<玩家>.单例.大地图[x, y] = d;
@@ -161,24 +161,24 @@ public class 战场队伍: MonoBehaviour
     Vector2 选择格子(Vector2 距离我最近的敌人, List<Vector2> 当前可移动的全部位置)
     {
         // The list must not be empty. On a tie the earlier candidate is kept.
-        Vector2 退出循环距离 = 当前可移动的全部位置[0];
+        Vector2 最近的格子 = 当前可移动的全部位置[0];
         
         foreach (var item in 当前可移动的全部位置)
         {
-            if (Vector2.Distance(距离我最近的敌人, 退出循环距离) > Vector2.Distance(距离我最近的敌人,item))
+            if (Vector2.Distance(距离我最近的敌人, 最近的格子) > Vector2.Distance(距离我最近的敌人,item))
             {
-                退出循环距离 = item;
+                最近的格子 = item;
             }
         }
 
-        return 退出循环距离;
+        return 最近的格子;
     }
 
     Vector2 选择敌人(List<战场队伍> l)
     {
         // l must hold a squad not defeated. Defeated squads are skipped, and on a tie the earliest
         // squad in l is kept.
-        战场队伍 退出循环为 = l.Find(x => x.战败 == false);
+        战场队伍 最近的敌人 = l.Find(x => x.战败 == false);
 
         int count = l.Count;
         if (count > 1)
@@ -187,14 +187,14 @@ public class 战场队伍: MonoBehaviour
 
             for (int i = 1; i < count; i++)
             {
-                if (l[i].战败 == false && Vector2.Distance(自己位置, new Vector2(l[i].d.x, l[i].d.y)) < Vector2.Distance(自己位置, new Vector2(退出循环为.d.x, 退出循环为.d.y)))
+                if (l[i].战败 == false && Vector2.Distance(自己位置, new Vector2(l[i].d.x, l[i].d.y)) < Vector2.Distance(自己位置, new Vector2(最近的敌人.d.x, 最近的敌人.d.y)))
                 {
-                    退出循环为 = l[i];
+                    最近的敌人 = l[i];
                 }
             }
         }
 
-        return new Vector2(退出循环为.d.x, 退出循环为.d.y);
+        return new Vector2(最近的敌人.d.x, 最近的敌人.d.y);
     }
 
     /// <summary>

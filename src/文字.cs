@@ -16,17 +16,17 @@ public class 文字 : MonoBehaviour
 
     private RectTransform rt;
 
-    public void 初始化(Vector2 pos, int v, Vector2 pos1, float f, int z, int c)
+    public void 初始化(Vector2 目标位置, int 攻击战力, Vector2 位移, float 速度, int 阵营, int 来源)
     {
         rt = transform.GetComponent<RectTransform>();
-        敌人位置 = pos;
-        // The goal is the current position minus pos1. Starting at (100,0) with pos1 (40,0), it
+        敌人位置 = 目标位置;
+        // The goal is the current position minus 位移. Starting at (100,0) with 位移 (40,0), it
         // travels to (60,0).
-        移动位置 = rt.anchoredPosition - pos1;
-        攻击来源 = c;
-        战力 = v;
-        移动速度 = f;
-        攻击阵营 = z;
+        移动位置 = rt.anchoredPosition - 位移;
+        攻击来源 = 来源;
+        战力 = 攻击战力;
+        移动速度 = 速度;
+        攻击阵营 = 阵营;
         开始移动 = true;
     }
 

@@ -199,8 +199,8 @@ public class 队伍准备 : MonoBehaviour
             });
             if (d != null)
             {
-                string the = i == 0 ? "#f1ff4f" : "#ffffff";
-                营地队伍.transform.Find("Text").GetComponent<Text>().text = "<color=" + the + ">(" + d.队伍人数 + ")\n" + d.队长官职 + "</color>";
+                string 颜色 = i == 0 ? "#f1ff4f" : "#ffffff";
+                营地队伍.transform.Find("Text").GetComponent<Text>().text = "<color=" + 颜色 + ">(" + d.队伍人数 + ")\n" + d.队长官职 + "</color>";
                 if (i == 单例模式<玩家>.单例.调遣队伍编号)
                 {
                     
@@ -240,8 +240,8 @@ public class 队伍准备 : MonoBehaviour
             string name;
             if (s != null)
             {
-                string the = s.队长 ? "#f1ff4f" : "#ffffff";
-                name = "<color=" + the + ">" + s.小兵名称 + "</color>";
+                string 颜色 = s.队长 ? "#f1ff4f" : "#ffffff";
+                name = "<color=" + 颜色 + ">" + s.小兵名称 + "</color>";
             }
             else
             {
@@ -265,31 +265,31 @@ public class 队伍准备 : MonoBehaviour
         }
     }
 
-    void 初始化招募列表(bool b)
+    void 初始化招募列表(bool 营地)
     {
         int 容器内子物体数 = 招募容器.childCount;
         for (int i = 0; i < 容器内子物体数; i++)
         {
             Destroy(招募容器.GetChild(i).gameObject);
         }
-        if (!b)
+        if (!营地)
         {
             创建招募选项(0, "食物");
             创建招募选项(1, "箭矢");
             创建招募选项(2, "马匹");
         }
-        List<string> 队伍列表 = b ? 单例模式<玩家>.单例.已解锁队伍 : 单例模式<玩家>.单例.已解锁兵种;
+        List<string> 队伍列表 = 营地 ? 单例模式<玩家>.单例.已解锁队伍 : 单例模式<玩家>.单例.已解锁兵种;
         int 子物体个数 = 队伍列表.Count;
 
         for (int i = 0; i < 子物体个数; i++)
         {
             string text = 队伍列表[i];
-            GameObject a = Instantiate(招募单位预制体, 招募容器);
-            a.transform.Find("Text").GetComponent<Text>().text = text;
-            a.transform.Find("Button/Text").GetComponent<Text>().text = b ? 单例模式<数据>.单例.汉朝队伍价格表[text] + "军功" : int.Parse(单例模式<数据>.单例.小兵词典[text].Attributes["军功"].Value) + "军功";
-            a.transform.Find("Button").GetComponent<Button>().onClick.AddListener(delegate ()
+            GameObject 招募单位 = Instantiate(招募单位预制体, 招募容器);
+            招募单位.transform.Find("Text").GetComponent<Text>().text = text;
+            招募单位.transform.Find("Button/Text").GetComponent<Text>().text = 营地 ? 单例模式<数据>.单例.汉朝队伍价格表[text] + "军功" : int.Parse(单例模式<数据>.单例.小兵词典[text].Attributes["军功"].Value) + "军功";
+            招募单位.transform.Find("Button").GetComponent<Button>().onClick.AddListener(delegate ()
             {
-                if (b)
+                if (营地)
                 {
                     if (单例模式<玩家>.单例.指挥队伍数 < 单例模式<玩家>.单例.当前官职.指挥队伍)
                     {
@@ -350,10 +350,10 @@ public class 队伍准备 : MonoBehaviour
 
     void 创建招募选项(int v ,string str)
     {
-        GameObject a = Instantiate(招募单位预制体, 招募容器);
-        a.transform.Find("Text").GetComponent<Text>().text = str;
-        a.transform.Find("Button/Text").GetComponent<Text>().text = v == 0 ? "10军功" : v == 1 ? "100军功" : "30军功";
-        a.transform.Find("Button").GetComponent<Button>().onClick.AddListener(delegate ()
+        GameObject 招募单位 = Instantiate(招募单位预制体, 招募容器);
+        招募单位.transform.Find("Text").GetComponent<Text>().text = str;
+        招募单位.transform.Find("Button/Text").GetComponent<Text>().text = v == 0 ? "10军功" : v == 1 ? "100军功" : "30军功";
+        招募单位.transform.Find("Button").GetComponent<Button>().onClick.AddListener(delegate ()
         {
             if (v == 0)
             {
