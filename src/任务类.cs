@@ -45,7 +45,7 @@ public class 任务类 {
       生成敌人队伍(v);
     }
     // 剧情任务数据
-    else if (j != -1) {
+    else {
       任务类型 = 1;
       // In a story node, attribute 0 is the name and attribute 1 the difficulty. Child 0 holds the
       // text and child 1 the list of enemy team keys.
@@ -88,9 +88,8 @@ public class 任务类 {
         break;
     }
     foreach (KeyValuePair<string, int> item in dictionary) {
-      // Both values are ints, so this already truncates. A team priced at 0 would throw a
-      // divide-by-zero error.
-      n = Mathf.FloorToInt(power / item.Value);
+      // A team priced at 0 would throw a divide-by-zero error.
+      n = power / item.Value;
       for (int i = 0; i < n; i++) {
         var team = new 队伍类(单例模式<数据>.单例.队伍词典[item.Key]);
         team.阵营 = 1;

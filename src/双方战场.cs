@@ -73,7 +73,6 @@ public class 双方战场:MonoBehaviour{
 
     //初始化玩家阵营
     private void 初始化玩家阵容(队伍类 d,Transform t){
-        int 人数=d.队伍人数;
         float x=0;
         // The player's front row sits at y=-636, and each further row is 53 lower. Advancing means
         // moving up by 53.
@@ -116,7 +115,6 @@ public class 双方战场:MonoBehaviour{
 
 //初始化敌军阵容
     private void 初始化敌人阵容(队伍类 d,Transform t){
-        int 人数=d.队伍人数;
         float x=0;
         // The enemy front row sits at y=-477, and its rows go up by 53, mirroring the player's
         // side. Enemy soldiers advance downward.
@@ -204,7 +202,7 @@ public class 双方战场:MonoBehaviour{
             //增加士气
             玩家队伍.士气+=20;
             战斗结果面板.GetChild(0).GetChild(0).GetChild(1).GetComponent<Text>().text="战损：";
-            for (int i = 0; i < 50; i++)
+            for (int i = 0; i < 玩家队伍.队伍人数上限; i++)
             {
                 // Wounded ordinary soldiers are removed from the team. A wounded captain is kept
                 // and healed.
@@ -268,7 +266,7 @@ public class 双方战场:MonoBehaviour{
             }
 
             //恢复伤兵
-            for (int i = 0; i < 50; i++)
+            for (int i = 0; i < 敌人队伍.队伍人数上限; i++)
             {
                 if(敌人队伍.小兵列表[i]!=null&&!敌人队伍.小兵列表[i].健康){
                     if(!敌人队伍.小兵列表[i].队长){

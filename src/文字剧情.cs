@@ -21,6 +21,6 @@ public class 文字剧情 : MonoBehaviour
         // A literal "/n" in the task text becomes a line break.
         string s = 玩家.单例.当前任务.任务内容.Trim().Replace("/n","\n");
 
-        剧情文本.text = string.Format("{0}", s);
+        剧情文本.text = s;
     }
 }

@@ -131,7 +131,7 @@ public class 队伍准备 : MonoBehaviour
     {
         切换队伍场景按钮.onClick.RemoveAllListeners();
         营地和队伍页面[0].SetActive(营地);
-        营地和队伍页面[1].SetActive(营地 ? false : true);
+        营地和队伍页面[1].SetActive(!营地);
         string 切换文本;
         if (营地)
         {
@@ -149,14 +149,14 @@ public class 队伍准备 : MonoBehaviour
         切换队伍场景按钮.transform.Find("Text").GetComponent<Text>().text = 切换文本;
         切换队伍场景按钮.onClick.AddListener(delegate ()
         {
-            进队营地(营地 ? false : true);
+            进队营地(!营地);
         });
     }
 
     public void 点击上交物资()
     {
-        int 交食物 = Mathf.RoundToInt(单例模式<玩家>.单例.玩家队伍[0].食物 / 100) * 10;
-        int 交箭矢 = Mathf.RoundToInt(单例模式<玩家>.单例.玩家队伍[0].箭矢 / 100) * 100;
+        int 交食物 = 单例模式<玩家>.单例.玩家队伍[0].食物 / 100 * 10;
+        int 交箭矢 = 单例模式<玩家>.单例.玩家队伍[0].箭矢 / 100 * 100;
         int 交马匹 = 单例模式<玩家>.单例.玩家队伍[0].马匹 * 30;
         单例模式<玩家>.单例.玩家队伍[0].食物 = 0;
         单例模式<玩家>.单例.玩家队伍[0].箭矢 = 0;
@@ -232,7 +232,7 @@ public class 队伍准备 : MonoBehaviour
         {
             Destroy(t.GetChild(i).gameObject);
         }
-        for (int i = 0; i < 50; i++)
+        for (int i = 0; i < d.队伍人数上限; i++)
         {
             int 下标 = i;
             小兵类 s = d.小兵列表[i];
@@ -296,10 +296,9 @@ public class 队伍准备 : MonoBehaviour
                         if (单例模式<玩家>.单例.军功 >= 单例模式<数据>.单例.汉朝队伍价格表[text])
                         {
                             // 在营地寻找空位
-                            int 队伍空位下标 = 单例模式<玩家>.单例.营地空位置;
-                            if (队伍空位下标 != -1)
+                            int 空位 = 单例模式<玩家>.单例.营地空位置;
+                            if (空位 != -1)
                             {
-                                int 空位 = 队伍空位下标;
                                 单例模式<玩家>.单例.军功 -= 单例模式<数据>.单例.汉朝队伍价格表[text];
                                 队伍类 d = new 队伍类(单例模式<数据>.单例.队伍词典[text]);
                                 单例模式<玩家>.单例.玩家队伍[空位] = d;
@@ -326,11 +325,10 @@ public class 队伍准备 : MonoBehaviour
                     if (单例模式<玩家>.单例.军功 >= int.Parse(单例模式<数据>.单例.小兵词典[text].Attributes["军功"].Value))
                     {
                         // 在队伍寻找空位
-                        int 队伍空位下标 = 单例模式<玩家>.单例.队伍空位置;
-                        if (队伍空位下标 != -1)
+                        int 空位 = 单例模式<玩家>.单例.队伍空位置;
+                        if (空位 != -1)
                         {
                             单例模式<玩家>.单例.军功 -= int.Parse(单例模式<数据>.单例.小兵词典[text].Attributes["军功"].Value);
-                            int 空位 = 队伍空位下标;
                             小兵类 s = new 小兵类(单例模式<数据>.单例.小兵词典[text]);
                             单例模式<玩家>.单例.玩家队伍[0].小兵列表[空位] = s;
                             营地和队伍页面[1].transform.GetChild(空位).GetComponent<Text>().text = s.小兵名称;
@@ -388,7 +386,7 @@ public class 队伍准备 : MonoBehaviour
     {
         单例模式<玩家>.单例.所在场景 = 3;
         int 地图大小 = 单例模式<玩家>.单例.当前任务.地图大小;
-        for (int i = 0; i < 50; i++)
+        for (int i = 0; i < 单例模式<玩家>.单例.玩家队伍[0].队伍人数上限; i++)
         {
             if (单例模式<玩家>.单例.玩家队伍[0].小兵列表[i] != null)
                 单例模式<玩家>.单例.玩家队伍[0].小兵列表[i].健康 = true;

@@ -30,9 +30,8 @@ public class 队伍类{
   public int 队伍人数 {
     get {
       int n = 0;
-      // This counts the filled slots of the fixed 50-slot array. The size must stay in step with
-      // the array created in the constructor.
-      for (int i = 0; i < 50; i++) {
+      // This counts the filled slots of the fixed 50-slot array.
+      for (int i = 0; i < 队伍人数上限; i++) {
         if (小兵列表[i] != null) n += 1;
       }
       return n;
@@ -56,7 +55,7 @@ public class 队伍类{
     get {
       // A team counts as cavalry only when horses exceed half the headcount, so 10 soldiers need 6
       // horses.
-      if (马匹 > Mathf.FloorToInt(队伍人数/2)) {
+      if (马匹 > 队伍人数/2) {
         return "骑";
       } else {
         return "步兵";
@@ -65,7 +64,7 @@ public class 队伍类{
   }
   public int 移动范围 {
     get {
-      if (马匹 > Mathf.FloorToInt(队伍人数/2)) {
+      if (马匹 > 队伍人数/2) {
         // Cavalry gets range 3 only when the load is under 10% of the limit. With a limit of 900,
         // the load must be below 90.
         if (负重 < Mathf.FloorToInt(负重上限*0.1f)) return 3; else return 2;
@@ -79,7 +78,7 @@ public class 队伍类{
   public bool 玩家主队;
   //  由xml数据生成队伍
   public 队伍类(XmlNode xml) {
-    小兵列表 = new 小兵类[50];
+    小兵列表 = new 小兵类[队伍人数上限];
     初始化队伍士兵(xml);
     食物 = int.Parse(xml.Attributes[2].Value);
     箭矢 = int.Parse(xml.Attributes[3].Value);
@@ -120,7 +119,7 @@ public class 队伍类{
   private void 更新招募所需军功() {
     int total = 0;
     int total2 = 0;
-    for (int i = 0; i < 50; i++) {
+    for (int i = 0; i < 队伍人数上限; i++) {
       if (小兵列表[i] != null) {
         // Each soldier's cost is floored on its own. A soldier costing 7 adds 2 to the player
         // price and 3 to the enemy price.

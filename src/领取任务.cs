@@ -31,9 +31,8 @@ public class 领取任务 : MonoBehaviour
         }
         for (int i = 0; i < 10; i++)
         {
-            int 任务下标 = i;
             Transform 任务嵌套 = Instantiate(任务预制体, 任务容器).transform;
-            任务类 任务 = 单例模式<玩家>.单例.任务列表[任务下标];
+            任务类 任务 = 单例模式<玩家>.单例.任务列表[i];
             if (任务 != null)
             {
                 任务嵌套.Find("任务名称").gameObject.SetActive(true);

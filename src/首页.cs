@@ -119,7 +119,7 @@ public class 首页 : MonoBehaviour {
   //  更新开始游戏按钮
   public void 更新开始游戏按钮() {
     // Whether the save file exists decides both the button label and which scene 开始游戏 opens.
-    有存档可读 = File.Exists(Application.persistentDataPath + "wzhx.txt");
+    有存档可读 = File.Exists(存档.path);
     开始游戏按钮.transform.Find("Text").GetComponent<Text>().text = 有存档可读 ? "继续游戏": "开始游戏";
   }
   /*--------------开始游戏--------------*/
@@ -177,9 +177,7 @@ public class 首页 : MonoBehaviour {
           s += 单例模式<数据>.单例.队伍数据[i].ChildNodes[j].Attributes["名称"].Value + "：";
           inCount2 = 单例模式<数据>.单例.队伍数据[i].ChildNodes[j].ChildNodes.Count;
           for (int k = 0; k < inCount2; k++) {
-            s += string.Format("{0}",
-            单例模式<数据>.单例.队伍数据[i].ChildNodes[j].ChildNodes[k].InnerText
-            );
+            s += 单例模式<数据>.单例.队伍数据[i].ChildNodes[j].ChildNodes[k].InnerText;
           }
           s += "\n";
         }
