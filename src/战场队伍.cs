@@ -31,7 +31,7 @@ public class 战场队伍: MonoBehaviour
     /// Squads of 阵营 1 start with the move order and all others start idle. The current parent is
     /// recorded as the tile to return to.
     /// </summary>
-    public void 初始化队伍状态(队伍类 队伍, string 队伍颜色, int n )
+    public void 初始化队伍状态(队伍类 队伍, string 队伍颜色, int 大小 )
     {
         玩家已经操作过 = false;
         战败 = false;
@@ -46,7 +46,7 @@ public class 战场队伍: MonoBehaviour
             回合指令 = 0;
         }
         txt = GetComponent<Text>();
-        地图大小 = n;
+        地图大小 = 大小;
         移动前父元素 = transform.parent;
     }
 

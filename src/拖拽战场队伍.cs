@@ -10,27 +10,27 @@ public class 拖拽战场队伍 : MonoBehaviour , IBeginDragHandler, IEndDragHan
 {
     // 队伍数据
     private 队伍类 d;
-    private int n;
+    private int 地图大小;
     // 可移动容器
     List<Transform> 可移动范围;
     Transform 原父容器;
 
-    战场队伍 z;
+    战场队伍 战场脚本;
 
     /// <summary>
-    /// This must run before any drag. z needs a 战场队伍 on the same object.
+    /// This must run before any drag. 战场脚本 needs a 战场队伍 on the same object.
     /// </summary>
-    public void 初始化队伍数据(队伍类 dl,int dx)
+    public void 初始化队伍数据(队伍类 队伍,int 大小)
     {
-        d = dl;
-        n = dx;
-        z = GetComponent<战场队伍>();
+        d = 队伍;
+        地图大小 = 大小;
+        战场脚本 = GetComponent<战场队伍>();
     }
 
     public void OnBeginDrag(PointerEventData eventData)
     {
         原父容器 = transform.parent;
-        z.移动前父元素 = 原父容器;
+        战场脚本.移动前父元素 = 原父容器;
         // Moves the token four levels up so it draws above the tiles. This depends on how deep the
         // hierarchy is.
         transform.SetParent(transform.parent.parent.parent.parent);
@@ -56,7 +56,7 @@ public class 拖拽战场队伍 : MonoBehaviour , IBeginDragHandler, IEndDragHan
 
         for (int i = 1; i <= 移动范围; i++)
         {
-            if (d.x + i < n)
+            if (d.x + i < 地图大小)
             {
                // 当前格子为 空
                 if(玩家.单例.大地图[d.x+i,d.y] == null)
@@ -104,7 +104,7 @@ public class 拖拽战场队伍 : MonoBehaviour , IBeginDragHandler, IEndDragHan
         for (int i = 1; i <= 移动范围; i++)
         {
 
-            if (d.y + i < n)
+            if (d.y + i < 地图大小)
             {
                 if (玩家.单例.大地图[d.x, d.y + i] == null)
                 {
@@ -163,22 +163,22 @@ public class 拖拽战场队伍 : MonoBehaviour , IBeginDragHandler, IEndDragHan
             {
                 t = eventData.pointerCurrentRaycast.gameObject.transform.parent;
 
-                z.移动后父元素 = t;
-                z.拖拽状态(false);
-                z.回合指令 = 1; 
+                战场脚本.移动后父元素 = t;
+                战场脚本.拖拽状态(false);
+                战场脚本.回合指令 = 1; 
                 transform.SetParent(t);
-                z.玩家已经操作过 = true;
+                战场脚本.玩家已经操作过 = true;
                 数据.单例.战场地图脚本.初始选中队伍(t, d);
             }
             else if (可移动范围.Contains(eventData.pointerCurrentRaycast.gameObject.transform))
             {
                 t = eventData.pointerCurrentRaycast.gameObject.transform;
 
-                z.移动后父元素 = t;
-                z.拖拽状态(false);
+                战场脚本.移动后父元素 = t;
+                战场脚本.拖拽状态(false);
                 transform.SetParent(t);
-                z.回合指令 = 1;
-                z.玩家已经操作过 = true;
+                战场脚本.回合指令 = 1;
+                战场脚本.玩家已经操作过 = true;
                 数据.单例.战场地图脚本.初始选中队伍(t, d);
             }
             else
